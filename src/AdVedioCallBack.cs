@@ -96,6 +96,7 @@ public class AdVedioCallBack : MonoBehaviour
     }
 
     public void ShowFirstAd(){
+        Evledex4Unity.Instance.ShowFirst();
     }
 
     IEnumerator IEShowDelay(string adNumber)
@@ -267,5 +268,6 @@ public class AdVedioCallBack : MonoBehaviour
 
     public void CancelIEIcon()
     {
+        StopCoroutine("IEShowDelayIcon");
     }
 }

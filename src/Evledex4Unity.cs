@@ -88,10 +88,12 @@ public class Evledex4Unity {
     public void ShowBanner(string position)
     {
         Debug.Log("+++ ShowBanner: " + position);
+        mAndroidAdClass.CallStatic("showBanner", mActivity, position);
     }
 
     public void CloseBanner()
     {
+        mAndroidAdClass.CallStatic("closeBanner", mActivity);
     }
 
     public void ShowFullScreenAd(string type)
@@ -367,7 +369,7 @@ public class Evledex4Unity {
         {
             if (AdVedioCallBack.Instance.isCanShow)
             {
-                AdVedioCallBack.Instance.itemKey = UnityEngine.Random.Range(1, 3);
+                AdVedioCallBack.Instance.itemKey = UnityEngine.Random.Range(1, 4);
                 switch (AdVedioCallBack.Instance.itemKey)
                 {
                     case 1:
