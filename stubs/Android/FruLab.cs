@@ -10,7 +10,7 @@ namespace doct.aunt
     {
         public static AndroidJavaObject activity;
         public static string handleName;
-        public static string iconName;
+        static string iconName;
         static string iconPosition;
         static bool iconIsLarge;
         static int iconX, iconY, iconW, iconH;
