@@ -7,7 +7,7 @@ Step("Start the bridge, as the first scene does; the first ad comes 1.8 s later"
 Evledex4Unity bridge = Evledex4Unity.Instance;
 AdVedioCallBack ad = AdVedioCallBack.Instance;
 
-Step("Full-screen ad and interval ad", () => { bridge.ShowFullScreenAd("5"); bridge.ShowInterValAd("6"); });
+Step("Full-screen ad, and an interval ad that the first play skips", () => { bridge.ShowFullScreenAd("5"); bridge.ShowInterValAd("6"); });
 Step("Rewarded video for gold", () => { ad.SetCallback(ad.VideoCallBackGold); bridge.ShowVideoAd("1"); });
 
 // The arsenal screen's buttons for a gun.

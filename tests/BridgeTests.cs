@@ -76,7 +76,7 @@ public class BridgeTests
         Assert.Equal("PayCallback", DriLab.handleName);
         Assert.Same(AdVedioCallBack.Instance, GameObject.Find("AdVedioCallBack").GetComponent<AdVedioCallBack>());
         Assert.Same(AdPayCallback.Instance, GameObject.Find("PayCallback").GetComponent<AdPayCallback>());
-        Assert.Equal(2, playTimesAtStart);
+        Assert.Equal(1, playTimesAtStart);
     }
 
     [Fact]
@@ -146,9 +146,9 @@ public class BridgeTests
     [Fact]
     public void NoAdsAndFirstPlayShowNoFullScreenAd()
     {
-        PlayerPrefs.SetInt("PLAYTIMES", 1);
+        Bridge.RecordTimes();
         Assert.DoesNotContain("showFullAd", Run(0, () => Bridge.ShowInterValAd("6")));
-        PlayerPrefs.SetInt("PLAYTIMES", 2);
+        Bridge.RecordTimes();
         PlayerPrefs.SetInt("NoAds", 1);
         Assert.DoesNotContain("showFullAd", Run(0, () => { Bridge.ShowFullScreenAd("5"); Bridge.ShowInterValAd("6"); }));
     }
