@@ -62,9 +62,8 @@ public class AdVedioCallBack : MonoBehaviour
                 Debug.Log("+++AdVedioCallBack");
                 if (callback != null)
                 {
-                    // The callback is not cleared after firing, so a later result of 1 reruns the
-                    // same reward until SetCallback replaces it.
                     callback();
+                    callback = null;
                 }
                 else {
                     Debug.Log ("+++AdVedioCallBack is null!!!");

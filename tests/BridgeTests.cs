@@ -216,11 +216,14 @@ public class BridgeTests
     public void IconVideosUnlockTheGunAtThree()
     {
         Ad.gunName = Ad.freeGun03;
-        Ad.SetCallback(Ad.VideoForGetGunCallBackIcon);
-        Run(0.1f, () => { Bridge.ShowVideoAd("1"); Bridge.ShowVideoAd("1"); });
+        Action gunVideo = () => { Ad.SetCallback(Ad.VideoForGetGunCallBackIcon); Bridge.ShowVideoAd("1"); };
+        Run(0.1f, gunVideo);
+        // The p30 icon's video sets no callback: it must not count for the gun.
+        Run(0.1f, () => { Bridge.ShowVideoIcon(); Engine.Touch(100, 200); });
+        Run(0.1f, gunVideo);
         Assert.Equal(2, PlayerPrefs.GetInt("Swift_TIMES"));
         Assert.False(ProfileGunData.GetGunData("Swift").isOwned);
-        Assert.Contains("[FruLab] showAlertDialog Congratulations! You Get Swift now.Enjoy it!!!", Run(0.1f, () => Bridge.ShowVideoAd("1")));
+        Assert.Contains("[FruLab] showAlertDialog Congratulations! You Get Swift now.Enjoy it!!!", Run(0.1f, gunVideo));
         Assert.True(ProfileGunData.GetGunData("Swift").isOwned);
     }
 
