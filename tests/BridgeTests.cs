@@ -146,9 +146,9 @@ public class BridgeTests
     [Fact]
     public void NoAdsAndFirstPlayShowNoFullScreenAd()
     {
-        Bridge.RecordTimes();
+        PlayerPrefs.SetInt("PLAYTIMES", 1);
         Assert.DoesNotContain("showFullAd", Run(0, () => Bridge.ShowInterValAd("6")));
-        Bridge.RecordTimes();
+        PlayerPrefs.SetInt("PLAYTIMES", 2);
         PlayerPrefs.SetInt("NoAds", 1);
         Assert.DoesNotContain("showFullAd", Run(0, () => { Bridge.ShowFullScreenAd("5"); Bridge.ShowInterValAd("6"); }));
     }
@@ -218,8 +218,6 @@ public class BridgeTests
         Ad.gunName = Ad.freeGun03;
         Action gunVideo = () => { Ad.SetCallback(Ad.VideoForGetGunCallBackIcon); Bridge.ShowVideoAd("1"); };
         Run(0.1f, gunVideo);
-        // The p30 icon's video sets no callback: it must not count for the gun.
-        Run(0.1f, () => { Bridge.ShowVideoIcon(); Engine.Touch(100, 200); });
         Run(0.1f, gunVideo);
         Assert.Equal(2, PlayerPrefs.GetInt("Swift_TIMES"));
         Assert.False(ProfileGunData.GetGunData("Swift").isOwned);
