@@ -79,10 +79,10 @@ public class AdVedioCallBack : MonoBehaviour
 
     public void DelayShow()
     {
-        StartCoroutine(IDealy());
+        StartCoroutine(IDelay());
     }
 
-    IEnumerator IDealy()
+    IEnumerator IDelay()
     {
         yield return new WaitForSeconds(4);
         Evledex4Unity.Instance.ShowFirst();

@@ -15,7 +15,7 @@ public class Evledex4Unity {
     
     #region own param
 
-    private readonly string AdndroidAdPackageName = "doct.aunt.FruLab";
+    private readonly string AndroidAdClassName = "doct.aunt.FruLab";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     private readonly string AndroidPayClassName = "doct.aunt.DriLab";
   
@@ -43,7 +43,7 @@ public class Evledex4Unity {
 	{
 		if (mAndroidAdClass == null)
         {
-			mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 		}
         if (mAndroidPayClass == null)
         {
@@ -65,16 +65,16 @@ public class Evledex4Unity {
             mAndroidPayClass.CallStatic("onCreate", mActivity);
         }
 
-        GameObject gameObj = new GameObject();
-        gameObj.name = "AdVedioCallBack";
-        SetHandleName(gameObj.name);
-        gameObj.AddComponent<AdVedioCallBack>();
+        GameObject adCallbackObj = new GameObject();
+        adCallbackObj.name = "AdVedioCallBack";
+        SetHandleName(adCallbackObj.name);
+        adCallbackObj.AddComponent<AdVedioCallBack>();
 
-        GameObject gameObj1 = new GameObject();
-        gameObj1.name = "PayCallback";
+        GameObject payCallbackObj = new GameObject();
+        payCallbackObj.name = "PayCallback";
         if (mAndroidPayClass != null)
-            mAndroidPayClass.CallStatic("setHandleName", gameObj1.name);
-        gameObj1.AddComponent<AdPayCallback>();
+            mAndroidPayClass.CallStatic("setHandleName", payCallbackObj.name);
+        payCallbackObj.AddComponent<AdPayCallback>();
 
         RecordTimes();
 
