@@ -373,15 +373,12 @@ public class Evledex4Unity {
                 switch (AdVedioCallBack.Instance.itemKey)
                 {
                     case 1:
-                        AdVedioCallBack.Instance.itemKey = 1;
                         AdVedioCallBack.Instance.ShowDelayIcon("p29001");
                         break;
                     case 2:
-                        AdVedioCallBack.Instance.itemKey = 2;
                         AdVedioCallBack.Instance.ShowDelayIcon("p29002");
                         break;
                     case 3:
-                        AdVedioCallBack.Instance.itemKey = 3;
                         AdVedioCallBack.Instance.ShowDelayIcon("p29003");
                         break;
                 }
